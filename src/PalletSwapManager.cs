@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class PalletSwapManager : MonoBehaviour
+{
+    public ColorPallet[] colorPallets;
+
+    public ColorPallet GetThisLevelPallet()
+    {
+        // Palettes cycle by level, e.g. with 4 palettes level 5 uses index 1. An empty array
+        // throws DivideByZeroException.
+        int pallletID = ColorJumpManager.Instance.Level % colorPallets.Length;
+        return colorPallets[pallletID];
+    }
+    public ColorPallet GetThisLevelPallet(int i)
+    {
+        int pallletID = i % colorPallets.Length;
+        return colorPallets[pallletID];
+    }
+
+}
