@@ -163,6 +163,6 @@ public class ColorJumpManager : MonoBehaviour
 
     public Color GetRandomColor()
     {
-        return pallet.colorOptions[Random.Range(0, pallet.colorOptions.Count - 1)];
+        return pallet.colorOptions[Random.Range(0, pallet.colorOptions.Count)];
     }
 }

@@ -1,0 +1,7 @@
+public enum GameStatus
+{
+    starting,
+    playing,
+    gameover,
+    win
+}
