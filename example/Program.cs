@@ -194,7 +194,7 @@ public static class Program
         GameObject ball = Obj("Ball", 0, 0, -.67f);
         ball.tag = "Player";
         PlayerJump jump = ball.AddComponent<PlayerJump>();
-        jump.upForce = 8.3f;
+        jump.upForce = 6;
         ball.AddComponent<Rigidbody>().isKinematic = true;
         ball.AddComponent<SphereCollider>().radius = .25f;
         jump.myRenderer = ball.AddComponent<Renderer>();
