@@ -52,16 +52,14 @@ public static class Program
     public static void Main()
     {
         Start();
-        string line;
-        while ((line = Console.ReadLine()) != null && Command(line))
+        while (Command(Console.ReadLine() ?? "quit"))
         {
         }
-        Host.Quit();
     }
 
     public static void Start() => Host.Start("Tutorial");
 
-    /// <summary>Runs one typed line; false once it is quit.</summary>
+    /// <summary>Runs one typed line; false once the game is quit.</summary>
     public static bool Command(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -82,6 +80,7 @@ public static class Program
                 CF2Input.SetAxis("Horizontal", float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "quit":
+                Host.Quit();
                 return false;
             default:
                 Console.WriteLine("commands: tap, wait SECONDS, click NAME, axis VALUE, quit");

@@ -1,6 +1,9 @@
+using Console = System.Console;
 using System.IO;
 using System.Linq;
+using DoozyUI;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -9,8 +12,11 @@ using Xunit;
 /// <summary>Each job played from the example's start, as typed lines.</summary>
 public class JobTests
 {
+    readonly StringWriter screen = new StringWriter();
+
     public JobTests()
     {
+        Console.SetOut(screen);
         File.Delete("SaveFile.es3");
         Program.Start();
     }
@@ -74,6 +80,18 @@ public class JobTests
     }
 
     static void Paint(float y, Color color) => PlatformAt(y).colorManager.ChangeColor(color, 0);
+
+    /// <summary>Passes the top platform, painted once the ball is past any switch above it, then meets it again from below once it is black.</summary>
+    static void DieAfterAPass()
+    {
+        Run("tap", "wait 1.3");
+        Paint(45.5f, Game.player.myColor);
+        Run("wait 0.4");
+        Paint(45.5f, new Color(0, 0, 0));
+        Run("tap", "wait 0.5");
+    }
+
+    static GameObject Screen(string name) => Object.FindObjectsOfType<UIElement>(true).First(e => e.elementName == name).gameObject;
 
     [Fact]
     public void J4_platforms_turn_until_game_over()
@@ -147,5 +165,109 @@ public class JobTests
         Run("wait 2");
         Assert.Equal(56.5f, GameObject.FindWithTag("Pipe").transform.localScale.y);
         Assert.Equal(14, Object.FindObjectsOfType<PlatformManager>().Length);
+    }
+
+    [Fact]
+    public void J8_a_part_of_another_colour_ends_the_run_with_the_game_over_screen_and_a_new_best()
+    {
+        Run("click LoadGame", "wait 0.3");
+        DieAfterAPass();
+        Assert.Equal(GameStatus.gameover, Game.status);
+        Assert.True(Screen("GameOver").activeSelf);
+        Assert.Equal(100, Game.highScore);
+        Assert.Equal("Score:100", Game.levelManager.score.text);
+        Assert.Equal("Best: 100", Game.levelManager.highScore.text);
+        Assert.Equal(Animator.StringToHash("Dead"), Game.player.myAnim.state);
+        Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.gameObject.name == "Death");
+    }
+
+    [Fact]
+    public void J8_the_interstitial_shows_on_the_5th_counted_game_over_not_before()
+    {
+        Run("click LoadGame");
+        for (int i = 1; i <= 5; i++)
+        {
+            Run("wait 0.3");
+            DieAfterAPass();
+            Assert.Equal(i == 5, screen.ToString().Contains("ad video"));
+            Run("wait 1.1", "click TryAgain");
+        }
+    }
+
+    [Fact]
+    public void J9_the_revive_offer_shows_the_ad_button_and_its_bar_or_try_again_when_it_may_not()
+    {
+        Run("click LoadGame", "wait 0.3");
+        Paint(45.5f, new Color(0, 0, 0));
+        Run("tap", "wait 2");
+        VanishButton offer = Object.FindObjectsOfType<VanishButton>()[0];
+        Assert.True(offer.tryAgainButton.activeSelf);
+        Assert.False(offer.addButton.activeSelf);
+        Run("click TryAgain", "wait 0.3");
+        DieAfterAPass();
+        offer = Object.FindObjectsOfType<VanishButton>()[0];
+        Assert.True(offer.addButton.activeSelf);
+        Assert.False(offer.tryAgainButton.activeSelf);
+        Assert.InRange(offer.bar.valueCurrent, 1, 99);
+        Run("wait 1");
+        Assert.True(offer.tryAgainButton.activeSelf);
+        Assert.False(offer.addButton.activeSelf);
+    }
+
+    [Fact]
+    public void J10_a_finished_rewarded_ad_brings_the_ball_back_above_the_part_that_killed_it()
+    {
+        Run("click LoadGame", "wait 0.3");
+        DieAfterAPass();
+        Run("click Respawn");
+        Assert.Contains("ad rewardedVideo", screen.ToString());
+        Assert.Equal(Game.platformThatKilledPlayer.transform.position.y + 2.3f, Ball.position.y, 3);
+        Assert.Equal(GameStatus.starting, Game.status);
+        Assert.False(Screen("GameOver").activeSelf);
+    }
+
+    [Fact]
+    public void J11_try_again_resets_the_score_and_rebuilds_the_scene()
+    {
+        Run("click LoadGame", "wait 0.3");
+        PlatformManager old = PlatformAt(45.5f);
+        DieAfterAPass();
+        Run("wait 1.1", "click TryAgain", "wait 0.3");
+        Assert.Equal(0, Game.score);
+        Assert.True(old == null);
+        Assert.Equal(48, Ball.position.y);
+        Assert.Equal(GameStatus.starting, Game.status);
+    }
+
+    [Fact]
+    public void J13_the_lose_zone_ends_the_run()
+    {
+        Run("click LoadGame", "wait 0.3", "tap");
+        Drop(-3.5f);
+        Run("wait 0.3");
+        Assert.Equal(GameStatus.gameover, Game.status);
+        Assert.True(Screen("GameOver").activeSelf);
+    }
+
+    [Fact]
+    public void J15_quitting_saves_best_level_and_no_ads_and_the_next_start_loads_them()
+    {
+        Run("click LoadGame", "wait 0.3");
+        Assert.Equal((1, 0, false), (Game.Level, Game.highScore, Game.noAds));
+        DieAfterAPass();
+        Game.Level = 2;
+        Game.NoAds();
+        Run("quit");
+        Program.Start();
+        Run("click LoadGame", "wait 0.3");
+        Assert.Equal((2, 100, true), (Game.Level, Game.highScore, Game.noAds));
+    }
+
+    [Fact]
+    public void J16_the_ad_service_is_ready_once_the_level_starts()
+    {
+        Assert.False(Advertisement.IsReady("video"));
+        Run("click LoadGame", "wait 0.1");
+        Assert.True(Advertisement.IsReady("video"));
     }
 }
