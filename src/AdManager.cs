@@ -24,7 +24,7 @@ public class AdManager : MonoBehaviour
             if (deathCount >= 4)
             {
                 deathCount = 0;
-                if (Advertisement.IsReady("video"))
+                if (!ColorJumpManager.Instance.noAds && Advertisement.IsReady("video"))
                 {
                     Advertisement.Show("video");
                 }

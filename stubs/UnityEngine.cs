@@ -31,6 +31,7 @@ namespace UnityEngine
             Time.now = 0;
             Random.rng = new System.Random(1);
             Advertisements.Advertisement.isInitialized = false;
+            Purchasing.UnityPurchasing.pays = false;
             SceneManager.pending = scene;
             Load();
         }

@@ -181,17 +181,25 @@ public class JobTests
         Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.gameObject.name == "Death");
     }
 
+    /// <summary>Game overs that count for the interstitial, each followed by try-again.</summary>
+    static void CountedGameOvers(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Run("wait 0.3");
+            DieAfterAPass();
+            Run("wait 1.1", "click TryAgain");
+        }
+    }
+
     [Fact]
     public void J8_the_interstitial_shows_on_the_5th_counted_game_over_not_before()
     {
         Run("click LoadGame");
-        for (int i = 1; i <= 5; i++)
-        {
-            Run("wait 0.3");
-            DieAfterAPass();
-            Assert.Equal(i == 5, screen.ToString().Contains("ad video"));
-            Run("wait 1.1", "click TryAgain");
-        }
+        CountedGameOvers(4);
+        Assert.DoesNotContain("ad video", screen.ToString());
+        CountedGameOvers(1);
+        Assert.Contains("ad video", screen.ToString());
     }
 
     [Fact]
@@ -247,6 +255,20 @@ public class JobTests
         Run("wait 0.3");
         Assert.Equal(GameStatus.gameover, Game.status);
         Assert.True(Screen("GameOver").activeSelf);
+    }
+
+    [Fact]
+    public void J14_only_a_paid_purchase_removes_the_no_ads_button_and_the_interstitial()
+    {
+        Run("click LoadGame", "wait 0.3", "click NoAdsButton");
+        Assert.Contains("unpaid", screen.ToString());
+        Assert.False(Game.noAds);
+        UnityEngine.Purchasing.UnityPurchasing.PayForTest();
+        Run("click NoAdsButton");
+        Assert.True(Game.noAds);
+        CountedGameOvers(5);
+        Assert.False(Object.FindObjectsOfType<UICommands>()[0].noAdsButton.activeSelf);
+        Assert.DoesNotContain("ad video", screen.ToString());
     }
 
     [Fact]
