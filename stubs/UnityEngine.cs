@@ -212,9 +212,9 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => Host.Build(((Prefab)original).make);
 
-        public static void Destroy(Object o) => Host.Destroy(o as GameObject ?? ((Component)o).gameObject);
+        public static void Destroy(Object o) => Host.Destroy((GameObject)o);
 
-        public static void DontDestroyOnLoad(Object o) => (o as GameObject ?? ((Component)o).gameObject).kept = true;
+        public static void DontDestroyOnLoad(Object o) => ((GameObject)o).kept = true;
 
         public static T[] FindObjectsOfType<T>(bool includeInactive = false) => Host.Live<T>(includeInactive).ToArray();
     }
