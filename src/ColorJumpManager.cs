@@ -50,8 +50,14 @@ public class ColorJumpManager : MonoBehaviour
 
     void OnApplicationQuit()
     {
-        // Progress is written here, on quit.
+        // Progress is written here, on quit, and below when the app goes to the background.
         SaveData();
+    }
+
+    void OnApplicationPause(bool paused)
+    {
+        // A mobile app closed from the background gets no quit, so progress is written here too.
+        if (paused) SaveData();
     }
 
     void SaveData()

@@ -71,6 +71,12 @@ namespace UnityEngine
             foreach (MonoBehaviour m in Live<MonoBehaviour>()) m.Send("OnApplicationQuit");
         }
 
+        /// <summary>The app goes to the background (true) or comes back (false).</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour m in Live<MonoBehaviour>()) m.Send("OnApplicationPause", paused);
+        }
+
         internal static List<T> Live<T>(bool includeInactive = false)
         {
             return objects.Where(g => g.live && !g.destroyed && (includeInactive || g.activeInHierarchy)).SelectMany(g => g.components.OfType<T>()).ToList();

@@ -283,6 +283,11 @@ public class JobTests
         Program.Start();
         Run("click LoadGame", "wait 0.3");
         Assert.Equal((2, 100, true), (Game.Level, Game.highScore, Game.noAds));
+        Game.Level = 3;
+        Host.Pause(true);
+        Program.Start();
+        Run("click LoadGame", "wait 0.3");
+        Assert.Equal(3, Game.Level);
     }
 
     [Fact]
