@@ -31,7 +31,7 @@ public class JobTests
     static Transform Ball => GameObject.FindWithTag("Player").transform;
 
     [Fact]
-    public void J1_tutorial_ball_bounces_the_axis_turns_the_ground_and_LoadGame_opens_the_level()
+    public void Tutorial_ball_bounces_the_axis_turns_the_ground_and_LoadGame_opens_the_level()
     {
         Run("wait 1");
         Assert.True(Ball.position.y > 1);
@@ -44,7 +44,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_level_start_builds_the_pole_the_platforms_in_palette_colours_and_frees_the_ball()
+    public void Level_start_builds_the_pole_the_platforms_in_palette_colours_and_frees_the_ball()
     {
         Run("click LoadGame", "wait 0.1");
         Assert.True(Ball.GetComponent<PlayerJump>().cantDoAnything);
@@ -59,7 +59,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_a_tap_or_the_play_button_releases_the_ball_and_each_lifts_it_the_same()
+    public void A_tap_or_the_play_button_releases_the_ball_and_each_lifts_it_the_same()
     {
         Run("click LoadGame", "wait 0.5", "tap");
         Assert.Equal(GameStatus.playing, Game.status);
@@ -94,7 +94,7 @@ public class JobTests
     static GameObject Screen(string name) => Object.FindObjectsOfType<UIElement>(true).First(e => e.elementName == name).gameObject;
 
     [Fact]
-    public void J4_platforms_turn_until_game_over()
+    public void Platforms_turn_until_game_over()
     {
         Run("click LoadGame", "wait 0.3");
         Transform top = PlatformAt(45.5f).transform;
@@ -109,7 +109,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_a_part_of_the_balls_colour_lets_it_through_for_100_once_per_platform()
+    public void A_part_of_the_balls_colour_lets_it_through_for_100_once_per_platform()
     {
         Run("click LoadGame", "wait 0.3");
         Paint(45.5f, Game.player.myColor);
@@ -120,7 +120,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_two_passes_without_a_tap_set_fire_and_the_next_platform_explodes_for_500()
+    public void Two_passes_without_a_tap_set_fire_and_the_next_platform_explodes_for_500()
     {
         Run("click LoadGame", "wait 0.3");
         Paint(45.5f, Game.player.myColor);
@@ -139,7 +139,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_a_colour_switch_gives_the_ball_its_colour_and_is_gone()
+    public void A_colour_switch_gives_the_ball_its_colour_and_is_gone()
     {
         Run("click LoadGame", "wait 0.3", "tap");
         ColorSwitch colorSwitch = Object.FindObjectsOfType<ColorSwitch>().OrderByDescending(s => s.transform.position.y).First();
@@ -152,7 +152,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_the_pad_wins_and_the_next_level_is_built_taller_with_the_next_palette()
+    public void The_pad_wins_and_the_next_level_is_built_taller_with_the_next_palette()
     {
         Run("click LoadGame", "wait 0.3", "tap");
         Drop(1.5f);
@@ -168,7 +168,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_a_part_of_another_colour_ends_the_run_with_the_game_over_screen_and_a_new_best()
+    public void A_part_of_another_colour_ends_the_run_with_the_game_over_screen_and_a_new_best()
     {
         Run("click LoadGame", "wait 0.3");
         DieAfterAPass();
@@ -193,7 +193,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_the_interstitial_shows_on_the_5th_counted_game_over_not_before()
+    public void The_interstitial_shows_on_the_5th_counted_game_over_not_before()
     {
         Run("click LoadGame");
         CountedGameOvers(4);
@@ -203,7 +203,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_the_revive_offer_shows_the_ad_button_and_its_bar_or_try_again_when_it_may_not()
+    public void The_revive_offer_shows_the_ad_button_and_its_bar_or_try_again_when_it_may_not()
     {
         Run("click LoadGame", "wait 0.3");
         Paint(45.5f, new Color(0, 0, 0));
@@ -223,7 +223,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_a_finished_rewarded_ad_brings_the_ball_back_above_the_part_that_killed_it()
+    public void A_finished_rewarded_ad_brings_the_ball_back_above_the_part_that_killed_it()
     {
         Run("click LoadGame", "wait 0.3");
         DieAfterAPass();
@@ -235,7 +235,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_try_again_resets_the_score_and_rebuilds_the_scene()
+    public void Try_again_resets_the_score_and_rebuilds_the_scene()
     {
         Run("click LoadGame", "wait 0.3");
         PlatformManager old = PlatformAt(45.5f);
@@ -248,7 +248,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_the_lose_zone_ends_the_run()
+    public void The_lose_zone_ends_the_run()
     {
         Run("click LoadGame", "wait 0.3", "tap");
         Drop(-3.5f);
@@ -258,7 +258,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_only_a_paid_purchase_removes_the_no_ads_button_and_the_interstitial()
+    public void Only_a_paid_purchase_removes_the_no_ads_button_and_the_interstitial()
     {
         Run("click LoadGame", "wait 0.3", "click NoAdsButton");
         Assert.Contains("unpaid", screen.ToString());
@@ -272,7 +272,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_quitting_saves_best_level_and_no_ads_and_the_next_start_loads_them()
+    public void Quitting_saves_best_level_and_no_ads_and_the_next_start_loads_them()
     {
         Run("click LoadGame", "wait 0.3");
         Assert.Equal((1, 0, false), (Game.Level, Game.highScore, Game.noAds));
@@ -291,7 +291,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_the_ad_service_is_ready_once_the_level_starts()
+    public void The_ad_service_is_ready_once_the_level_starts()
     {
         Assert.False(Advertisement.IsReady("video"));
         Run("click LoadGame", "wait 0.1");
