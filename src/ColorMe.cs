@@ -27,8 +27,7 @@ public class ColorMe : MonoBehaviour
     public Color PickColor()
     {
         List<Color> pallet = ColorJumpManager.Instance.pallet.colorOptions;
-        Color newColor = pallet[Random.Range(0, pallet.Count)];
-        return newColor;
+        return pallet[Random.Range(0, pallet.Count)];
     }
 
     /// <summary>

@@ -107,8 +107,7 @@ public class ColorTrigger : MonoBehaviour
         ParticleSystem deathEffect = gameObject.GetComponent<ParticleSystem>();
         var particleMains = deathEffect.main;
         particleMains.startColor = effectColor;
-        Transform playerTrans = ColorJumpManager.Instance.player.transform;
-        deathEffect.transform.position = new Vector3(playerTrans.position.x, playerTrans.position.y, playerTrans.position.z);
+        deathEffect.transform.position = ColorJumpManager.Instance.player.transform.position;
         gameObject.SetActive(true);
     }
 
@@ -141,7 +140,7 @@ public class ColorTrigger : MonoBehaviour
         ColorJumpManager.Instance.AddScore(score);
         myManager.GetPercentageOfLevel();
         myManager.GetScore();
-        Juice.ShowTextEffect(score + string.Empty, new Vector3(Random.Range(-0.5f, 0.5f), transform.position.y + 3, -4.2f), 4,myColor);
+        Juice.ShowTextEffect(score.ToString(), new Vector3(Random.Range(-0.5f, 0.5f), transform.position.y + 3, -4.2f), 4,myColor);
 
     
     }

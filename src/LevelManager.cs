@@ -99,7 +99,7 @@ public class LevelManager : MonoBehaviour
         thePipe = GameObject.FindWithTag("Pipe");
         // Pipe height grows with level, e.g. level 1 gives 3.5 * 1 + 49.5 = 53 and level 10 gives
         // 84.5.
-        float pipeHeight = ((sizePerLevel * (float)level) + 49.5f);
+        float pipeHeight = ((sizePerLevel * level) + 49.5f);
         thePipe.transform.localScale = new Vector3(1, pipeHeight, 1);
         SpawnPlatforms();
         // Depends on bumpSafe having just been placed by SpawnPlatforms.

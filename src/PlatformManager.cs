@@ -38,8 +38,7 @@ public class PlatformManager : MonoBehaviour
         }
         else
         {
-            float rng = Random.value;
-            if (rng > .8f)
+            if (Random.value > .8f)
             {
                 SpawnColorChanger();
             }

@@ -22,9 +22,8 @@ public class VictoryTrigger : MonoBehaviour
     {
         GameObject victoryEffect = Instantiate(Resources.Load("VictoryEffect")) as GameObject; //for the particles
 
-        Transform player = ColorJumpManager.Instance.player.transform;
         // Particles spawn at the ball's exact position.
-        victoryEffect.transform.position = new Vector3(player.position.x, player.position.y, player.position.z);
+        victoryEffect.transform.position = ColorJumpManager.Instance.player.transform.position;
     }
 
 }
