@@ -100,15 +100,15 @@ public class ColorTrigger : MonoBehaviour
 
     void DeathEffect()
     {
-        GameObject gameObject = Instantiate(Resources.Load("Death")) as GameObject;
+        GameObject deathObject = Instantiate(Resources.Load("Death")) as GameObject;
 
         Color effectColor = myColor;
         effectColor.a = 255;
-        ParticleSystem deathEffect = gameObject.GetComponent<ParticleSystem>();
+        ParticleSystem deathEffect = deathObject.GetComponent<ParticleSystem>();
         var particleMains = deathEffect.main;
         particleMains.startColor = effectColor;
         deathEffect.transform.position = ColorJumpManager.Instance.player.transform.position;
-        gameObject.SetActive(true);
+        deathObject.SetActive(true);
     }
 
     void OnTriggerExit(Collider other)

@@ -8,13 +8,13 @@ public class PalletSwapManager : MonoBehaviour
     {
         // Palettes cycle by level, e.g. with 4 palettes level 5 uses index 1. An empty array
         // throws DivideByZeroException.
-        int pallletID = ColorJumpManager.Instance.Level % colorPallets.Length;
-        return colorPallets[pallletID];
+        int palletID = ColorJumpManager.Instance.Level % colorPallets.Length;
+        return colorPallets[palletID];
     }
     public ColorPallet GetThisLevelPallet(int i)
     {
-        int pallletID = i % colorPallets.Length;
-        return colorPallets[pallletID];
+        int palletID = i % colorPallets.Length;
+        return colorPallets[palletID];
     }
 
 }

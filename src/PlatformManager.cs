@@ -65,14 +65,14 @@ public class PlatformManager : MonoBehaviour
             ProCamera2DShake.Instance.Shake("DestroyPlatform");
             foreach (ColorTrigger t in colorManager.parts)
             {
-                int rng = 1;
+                int direction = 1;
                 if(Random.value < 0.5)
                 {
-                    rng = -1;
+                    direction = -1;
                 }
                 // Each part flies to x = ±20 and a z of 5 to 9 (the int Range excludes 10) over
                 // 1.2 s, then hides.
-                t.transform.DOMove(new Vector3((rng*20), t.transform.position.y, Random.Range(5,10)), 1.2f).OnComplete(() =>
+                t.transform.DOMove(new Vector3((direction*20), t.transform.position.y, Random.Range(5,10)), 1.2f).OnComplete(() =>
                 {
                     t.gameObject.SetActive(false);
                 }
